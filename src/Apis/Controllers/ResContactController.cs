@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
+using Asp.Versioning;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
@@ -252,7 +253,7 @@ namespace GALREVAN.BaseService.Apis.Controllers
 
                 var ent = await _resContactService.DeleteAsync(applicationId ?? actor.ApplicationId, id, actor.UserId);
                 var del = AutoMapperUtils.AutoMap<Entities.ResContact, ResContactResponseModel>(ent);
-                _loggingService.TrackEvent(appId, actor, "BaseService", ActionEvent.DELETE, "ResContact", del.Id.ToString(), $"UpdateResContact[{del.Name}]");
+                _loggingService.TrackEvent(appId, actor, "BaseService", ActionEvent.DELETE, "ResContact", del.Id.ToString(), $"DeleteResContact[{del.Name}]");
                 return ResponseUtils.CreateReponseDeleteModel(del);
             });
             return result;
@@ -267,7 +268,7 @@ namespace GALREVAN.BaseService.Apis.Controllers
                 var appId = applicationId ?? actor.ApplicationId;
                 var ents = await _resContactService.DeleteManyAsync(appId, deleteIds, actor.UserId);
                 var del = AutoMapperUtils.AutoMap<Entities.ResContact, ResContactResponseModel>(ents.ToList());
-                _loggingService.TrackEvent(appId, actor, "BaseService", ActionEvent.DELETE, "ResContact", string.Join(",", del.Select(x => x.Id.ToString())), $"UpdateResContact[{string.Join(",", del.Select(x => x.Name))}]");
+                _loggingService.TrackEvent(appId, actor, "BaseService", ActionEvent.DELETE, "ResContact", string.Join(",", del.Select(x => x.Id.ToString())), $"DeleteResContact[{string.Join(",", del.Select(x => x.Name))}]");
                 return ResponseUtils.CreateReponseDeleteMulti(del);
             });
             return result;
